@@ -87,8 +87,9 @@ public class audiomanager : MonoBehaviour {
 		if (Application.loadedLevelName == "Results" && NHS) {
 			PlaySound ("newhighscore");
 		}
-		// Requires a gamemanager in the scene; without one this throws.
-		GM.IsGameOver = false;
+		// Only a scene with a gamemanager has a round to reset.
+		if(GM)
+			GM.IsGameOver = false;
 		// Replaces the queue made in Awake, dropping anything queued before Start.
 		audioQueue = new List<AudioClip> ();
 		StartCoroutine ("newQueue");

@@ -9,12 +9,12 @@ public class dim : menuitem {
 	void Start () {	
 	}
 
-	void FadeIn(){
-		this.gameObject.GetComponent<menuitem>().FadeIn(0.5f);
+	public new void FadeIn(float time){
+		this.gameObject.GetComponent<menuitem>().FadeIn(time);
 	}
 
-	void FadeOut(){
-		this.gameObject.GetComponent<menuitem>().FadeOut(0.5f);
+	public new void FadeOut(float time){
+		this.gameObject.GetComponent<menuitem>().FadeOut(time);
 		this.gameObject.transform.position = new Vector2 (25, 0);
 	}
 }

@@ -306,12 +306,12 @@ public class gamemanager : MonoBehaviour {
 			byte _bestScoreLength = (byte)Mathf.Floor(Mathf.Log10(Profile.BestScore)+1);
 			switch (_bestScoreLength) {
 			case 0: BestScore.text = "00000" + Profile.BestScore.ToString(); break;
-			case 1: BestScore.text = "0000" + Profile.BestScore.ToString(); break;
-			case 2: BestScore.text = "000" + Profile.BestScore.ToString(); break;
-			case 3: BestScore.text = "00" + Profile.BestScore.ToString(); break;
-			case 4: BestScore.text = "0" + Profile.BestScore.ToString(); break;
-			case 5: BestScore.text = Profile.BestScore.ToString(); break;
-			default : BestScore.text = "000000"; break;
+			case 1: BestScore.text = "00000" + Profile.BestScore.ToString(); break;
+			case 2: BestScore.text = "0000" + Profile.BestScore.ToString(); break;
+			case 3: BestScore.text = "000" + Profile.BestScore.ToString(); break;
+			case 4: BestScore.text = "00" + Profile.BestScore.ToString(); break;
+			case 5: BestScore.text = "0" + Profile.BestScore.ToString(); break;
+			default : BestScore.text = Profile.BestScore.ToString(); break;
 			}
 			
 			//podesavam audio source

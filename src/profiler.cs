@@ -322,9 +322,8 @@ public class profiler : MonoBehaviour {
 		if(music == "true") {
 			this.gameObject.GetComponent<AudioSource>().mute = false;
 			this.gameObject.GetComponent<AudioSource>().volume = 0.5f;
-			// Playback is restarted only on Results. On other scenes, unmuting leaves the clip
-			// stopped.
-			if(!this.gameObject.GetComponent<AudioSource>().isPlaying && Application.loadedLevelName == "Results") {
+			// Playback is restarted wherever the clip is stopped.
+			if(!this.gameObject.GetComponent<AudioSource>().isPlaying) {
 				this.gameObject.GetComponent<AudioSource>().Play ();
 			}
 		} else {

@@ -227,6 +227,7 @@ public class stones : MonoBehaviour {
 	}
 	
 	private void RemoveFromLists(){
+		GM.stonesInGame.Remove(gameObject);
 	}
 	void OnDestroy () {
 	}

@@ -1,0 +1,5 @@
+/// <summary>
+/// The share button for Twitter.
+/// </summary>
+public class share_tw : share {
+}
