@@ -228,6 +228,7 @@ static class Scenes {
 		pz.PM = pm;
 		pz.Dim = dimmer;
 		var crossBtn = Spr("cross", 5.9f, -9.7f, "cross");
+		crossBtn.GetComponent<SpriteRenderer>().color = new Color(0.188f, 0.298f, 0.482f);
 		var cr = Btn<cross>(crossBtn, 0.7f, 0.7f);
 		cr.GM = gm;
 		cr.AM = audio;

@@ -13,6 +13,7 @@ public class cross : MonoBehaviour {
 
     void Start()
     {
+        ren = GetComponent<SpriteRenderer>();
         this.gameObject.GetComponent<menuitem>().FadeIn(1);
     }
 
@@ -45,6 +46,7 @@ public class cross : MonoBehaviour {
         if (!selected)
         {
             selected = true;
+            ren.color = selColor;
         }
     }
 
@@ -53,6 +55,7 @@ public class cross : MonoBehaviour {
         if (selected)
         {
             selected = false;
+            ren.color = orgColor;
         }
     }
 
