@@ -24,7 +24,6 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)Host.time; } }
 		public static float deltaTime { get { return Host.deltaTime; } }
-		public static int frameCount { get { return Host.frame; } }
 		public static float timeScale { get { return Host.timeScale; } set { Host.timeScale = Math.Max(0, value); } }
 	}
 
@@ -45,7 +44,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Host.Out.WriteLine("log " + message); }
-		public static void LogError(object message) { Host.Err.WriteLine("error " + message); }
 	}
 
 	// One line a key: type, key and value separated by tabs, with tabs, newlines and backslashes escaped.
@@ -89,7 +87,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") { object v; return data.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
 		public static void SetInt(string key, int value) { data[key] = value; }
 		public static void SetString(string key, string value) { data[key] = value ?? ""; }
-		public static bool HasKey(string key) { return data.ContainsKey(key); }
 		public static void DeleteAll() { data.Clear(); }
 
 		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }

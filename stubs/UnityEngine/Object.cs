@@ -185,8 +185,6 @@ namespace UnityEngine
 
 		public Transform parent { get { return parentT; } set { SetParent(value); } }
 		public Transform root { get { Transform t = this; while ((object)t.parentT != null) t = t.parentT; return t; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		public void SetParent(Transform p, bool worldPositionStays = true)
 		{

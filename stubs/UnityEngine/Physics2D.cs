@@ -44,7 +44,6 @@ namespace UnityEngine
 		internal float minX, maxX, minY, maxY;
 
 		public Vector2 offset { get; set; }
-		public Rigidbody2D attachedRigidbody { get { return go.GetComponent<Rigidbody2D>(); } }
 
 		internal Vector2 Center { get { return ((object)body != null ? body.pos : at) + offset; } }
 		internal abstract Vector2 Half { get; }

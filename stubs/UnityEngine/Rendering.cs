@@ -18,9 +18,7 @@ namespace UnityEngine
 		Material own;
 		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 		public Material material { get { return own ?? (own = new Material()); } set { own = value; } }
-		public Material sharedMaterial { get { return material; } set { own = value; } }
 		internal override void AfterClone() { if (own != null) own = new Material(own); }
 	}
 
@@ -44,7 +42,6 @@ namespace UnityEngine
 	{
 		public string text { get; set; } = "";
 		public Color color { get; set; } = Color.white;
-		public int fontSize { get; set; }
 	}
 
 	public class ParticleSystem : Component
@@ -84,6 +81,5 @@ namespace UnityEngine
 		}
 
 		public Ray ScreenPointToRay(Vector3 position) { return new Ray(new Vector3(position.x, position.y, -10), Vector3.forward); }
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
 	}
 }
