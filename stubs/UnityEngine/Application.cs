@@ -104,20 +104,17 @@ namespace UnityEngine
 	}
 
 	// A GET started at once; a coroutine that yields it waits until it is done.
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task task;
-		string failure, body = "";
+		string failure;
 
-		public string url { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
 		public string error { get { return isDone ? failure : null; } }
-		public string text { get { return isDone ? body : ""; } }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			task = Fetch(url);
 		}
 
@@ -127,7 +124,6 @@ namespace UnityEngine
 			{
 				using (HttpResponseMessage r = await client.GetAsync(address).ConfigureAwait(false))
 				{
-					body = await r.Content.ReadAsStringAsync().ConfigureAwait(false);
 					if (!r.IsSuccessStatusCode) failure = (int)r.StatusCode + " " + r.ReasonPhrase;
 				}
 			}
@@ -136,7 +132,5 @@ namespace UnityEngine
 				failure = e.Message;
 			}
 		}
-
-		public void Dispose() { }
 	}
 }

@@ -21,15 +21,12 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		string id { get; }
-		string userName { get; }
-		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
 
 	public interface IScore
 	{
-		string leaderboardID { get; set; }
-		long value { get; set; }
+		long value { get; }
 		string userID { get; }
 	}
 
@@ -53,14 +50,12 @@ namespace UnityEngine.SocialPlatforms
 		class User : ILocalUser
 		{
 			public string id { get { return "local"; } }
-			public string userName { get { return "local"; } }
 			public bool authenticated { get; private set; }
 			public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
 		}
 
 		class Score : IScore
 		{
-			public string leaderboardID { get; set; }
 			public long value { get; set; }
 			public string userID { get; set; }
 		}
@@ -74,7 +69,7 @@ namespace UnityEngine.SocialPlatforms
 			{
 				long best;
 				scores = id != null && platform.best.TryGetValue(id, out best)
-					? new IScore[] { new Score { leaderboardID = id, value = best, userID = platform.user.id } }
+					? new IScore[] { new Score { value = best, userID = platform.user.id } }
 					: new IScore[0];
 				callback?.Invoke(true);
 			}
@@ -98,7 +93,7 @@ namespace UnityEngine.SocialPlatforms
 		public void ShowLeaderboardUI()
 		{
 			if (best.Count == 0) Host.Out.WriteLine("leaderboard empty");
-			foreach (KeyValuePair<string, long> kv in best) Host.Out.WriteLine("leaderboard " + kv.Key + ": " + user.userName + " " + kv.Value);
+			foreach (KeyValuePair<string, long> kv in best) Host.Out.WriteLine("leaderboard " + kv.Key + ": " + user.id + " " + kv.Value);
 		}
 	}
 }
