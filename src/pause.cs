@@ -122,7 +122,7 @@ public class pause : MonoBehaviour {
     /// </summary>
     void OnApplicationPause(bool status)
     {
-        if (status && GM.Gameplay)
+        if (status && Application.loadedLevelName == "Gameplay" && GM.Gameplay)
         {
             GM.Gameplay = false;
             GM.PauseGame();

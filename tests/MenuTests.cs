@@ -17,6 +17,7 @@ public class MenuTests : Play
 		Assert.Contains("TAP TO START", seen);
 		Assert.Contains("log Play Games activated", output.ToString());
 		Assert.Equal("true", PlayerPrefs.GetString("ScoreCleared"));
+		Run("background", "foreground");
 		Assert.DoesNotContain("exception", output.ToString());
 	}
 
