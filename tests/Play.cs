@@ -77,17 +77,9 @@ public abstract class Play : IDisposable
 	protected static int ColorOf(int n) => Enumerable.Range(0, 7).First(c => Resting(c).Count >= n);
 
 	/// <summary>Presses on the first stone, drags over the others, releases; returns what that printed.</summary>
-	protected string Select(params stones[] picked)
-	{
-		int from = output.GetStringBuilder().Length;
-		for (int i = 0; i < picked.Length; i++)
-		{
-			Vector3 p = picked[i].transform.position;
-			Run(FormattableString.Invariant($"{(i == 0 ? "press" : "drag")} {p.x} {p.y}"));
-		}
-		Run("release");
-		return output.ToString().Substring(from);
-	}
+	protected string Select(params stones[] picked) => Run(picked
+		.Select((s, i) => FormattableString.Invariant($"{(i == 0 ? "press" : "drag")} {s.transform.position.x} {s.transform.position.y}"))
+		.Append("release").ToArray());
 
 	/// <summary>Selects four resting stones of one colour (and waits for them to clear).</summary>
 	protected stones[] ClearFour()
