@@ -10,7 +10,6 @@ public class timer : MonoBehaviour {
 	private int currentLevel;
 	private float spawnRate = 1;
 	private float tempRate = 1;
-	private bool slowed;
 	private bool running;
 
 	public int CurrentLevel {
@@ -26,9 +25,8 @@ public class timer : MonoBehaviour {
 		set { tempRate = value; }
 	}
 
-	public bool Slowed {
-		get { return slowed; }
-	}
+	// Nothing in the game slows time, so this stays false.
+	public bool Slowed { get; }
 
 	void Awake () {
 		GM = FindObjectOfType<gamemanager>();
