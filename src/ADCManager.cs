@@ -19,7 +19,7 @@ public class ADCManager : MonoBehaviour {
     private AdColony ADC;
     private bool adReady;
     private bool loggedIn;
-    private bool created;
+    private static bool created;
     private string appVersion = "1.0";
     private string appId = "YOUR_ADCOLONY_APP_ID";
     private string zoneString = "YOUR_ADCOLONY_ZONE_ID";
@@ -42,8 +42,7 @@ public class ADCManager : MonoBehaviour {
 
     void Awake()
     {
-        // created is an instance field, so a fresh copy always sees false here and is kept rather
-        // than destroyed.
+        // created is shared by every copy, so a later copy is destroyed and the first one kept.
         if (!created)
         {
             DontDestroyOnLoad(this);

@@ -14,7 +14,7 @@ public class ADManager : MonoBehaviour {
     bool isConnected;
     bool videoAvailable;
     bool imageAvailable;
-    bool created;
+    static bool created;
     /// <summary>
     /// Static, so the network rotation carries over between rounds and instances; values are 0
     /// (AdMob video) or 1 (Chartboost).
@@ -72,7 +72,7 @@ public class ADManager : MonoBehaviour {
 
     public void CheckForAds()
     {
-        StartCoroutine("checkInternetConnection");
+        StartCoroutine(checkInternetConnection((isConnected) => IsConnected = isConnected));
     }
 
     /// <summary>
@@ -81,6 +81,7 @@ public class ADManager : MonoBehaviour {
     /// </summary>
     public void RequestInterstitial()
     {
+        answerReceived = false;
         StartCoroutine("TimeOut");
         IsConnected = false;
         check = StartCoroutine(checkInternetConnection((isConnected)=> 
@@ -209,8 +210,7 @@ public class ADManager : MonoBehaviour {
     IEnumerator TimeOut()
     {
         yield return new WaitForSeconds(5);
-        // answerReceived is never reset, so after the first reply this timeout no longer stops
-        // later checks.
+        // answerReceived is cleared by each request, so this stops a check that has not answered.
         if (answerReceived == false)
             {
             StopCoroutine(check);

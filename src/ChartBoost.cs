@@ -10,7 +10,7 @@ public class ChartBoost : MonoBehaviour {
 	bool adReady;
 	bool loggedIn;
 
-    bool created;
+    static bool created;
 
     void Awake()
     {

@@ -52,15 +52,19 @@ public class GoogleAdMob : MonoBehaviour {
     }
 	
 	/// <summary>
-	/// Each call builds new ad objects and hooks up the handlers again; the old objects keep their
-	/// own handlers.
+	/// Each call lets the old ad objects go, builds new ones and hooks up the handlers again.
 	/// </summary>
 	public void RequestAds(){
 		imageAdUnitId = "YOUR_ADMOB_IMAGE_AD_UNIT_ID";
 		videoAdUnitId = "YOUR_ADMOB_VIDEO_AD_UNIT_ID";
+		if (videoAd != null) videoAd.Destroy();
+		if (imageAd != null) imageAd.Destroy();
 		// Create an interstitial.
 		videoAd = new InterstitialAd(videoAdUnitId);
 		imageAd = new InterstitialAd(imageAdUnitId);
+		// Not ready until the new ones have loaded.
+		videoReady = false;
+		imageReady = false;
 		// Create an ad request.
 		AdRequest request = new AdRequest.Builder().Build();
 		// Handlers are attached before LoadAd so that a fast load or failure is not missed.

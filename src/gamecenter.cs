@@ -26,10 +26,10 @@ public class gamecenter : MonoBehaviour {
 	private TextMesh[] objects;
 	
 	private byte tries;
-	private bool created;
+	private static bool created;
 	
 	void Start(){
-		// Created is an instance field, so each new copy sees false here.
+		// created is shared by every copy, so only the first one is kept.
 		if(!created){
 			DontDestroyOnLoad(this);
 			created = true;
@@ -68,7 +68,8 @@ public class gamecenter : MonoBehaviour {
 			//run intialize for google play
 			GooglePlayGames.PlayGamesPlatform.Activate();
 
-			
+			// Counts the try before the callback returns.
+			tries++;
 			Social.localUser.Authenticate((bool success) => {
 				if(success){
 					LoggedIn = true;
@@ -78,13 +79,11 @@ public class gamecenter : MonoBehaviour {
 						SocialFeedback.text = GPGLoginFail;
 					}
 					// Only the first failed login starts retries.
-					if (tries == 0 && Application.loadedLevelName != "Results"){
+					if (tries == 1 && Application.loadedLevelName != "Results"){
 						StartCoroutine ("TryToConnect");
 					}
 				}
 			});
-			// Counts tries even before the callback returns.
-			tries++;
 		}
 	}
 
@@ -143,12 +142,11 @@ public class gamecenter : MonoBehaviour {
 	}
 
 	IEnumerator TryToConnect(){
-		// Re-activates every 5 s while tries is at most 4.
-		while (tries <=4){
+		// Logs in again every 5 s until logged in or five tries are made.
+		while (tries <=4 && !LoggedIn){
 			yield return new WaitForSeconds(5f);
 			if(!LoggedIn){
-				GooglePlayGames.PlayGamesPlatform.Activate();
-				tries++;
+				Connect();
 			}
 		}
 	}

@@ -1301,6 +1301,7 @@ public class gamemanager : MonoBehaviour {
 				
 			}
 			bombUsed = false;
+			gravityUsed = false;
 		}
 		else if(gravityUsed) {
 			

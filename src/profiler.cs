@@ -35,7 +35,7 @@ public class profiler : MonoBehaviour {
 	string music;
 	string voice;
 
-	bool created = false;
+	static bool created = false;
 
 
 	public int LastScore {

@@ -21,7 +21,7 @@ public class shockEffect : MonoBehaviour {
 		
 	private List<GameObject> destroyedStones;
 	#pragma warning disable 414
-	static List<byte> colors;
+	static List<byte> colors = new List<byte>();
 	#pragma warning restore 414
 	float Distance;
 	float Direction;

@@ -29,7 +29,7 @@ public class stones : MonoBehaviour {
 	private bool selectable = true;
 	private bool selected;
 
-	private System.Random rand = new System.Random();
+	private static System.Random rand = new System.Random();
 	public bool Active;
 	private bool bonusEnabled = true;
 	private ParticleSystem selectionParticle;
@@ -82,7 +82,7 @@ public class stones : MonoBehaviour {
 	void OnEnable(){
 		
 		// Start creates selectionParticle, so on the first enable it does not exist yet.
-		if(GM.Tutorial){
+		if(GM.Tutorial && selectionParticle){
 			selectionParticle.GetComponent<Renderer>().sortingOrder = 12;	//order Texboxx and stone
 		}
 		
@@ -92,7 +92,8 @@ public class stones : MonoBehaviour {
 			Bonus.Active = true;
 			// A bonus stone gets a random colour from 0 to 6, upper bound excluded.
 			stoneColor = (byte)rand.Next(0,7);
-			Destroy(selectionParticle);
+			if(selectionParticle)
+				Destroy(selectionParticle.gameObject);
 			Renderer.sprite = stoneSprites[StoneColor];
 			// Colours 3 and 4 get a grey overlay and the second particle prefab.
 			if(stoneColor == 4 || stoneColor == 3){
@@ -109,8 +110,8 @@ public class stones : MonoBehaviour {
 			stoneColor = 7;
 		}
 
-		if(GM.Gameplay){
-			// Block colour 7 would be past the end of the seven blurs.
+		// Blocks (colour 7) have no blur among the seven.
+		if(GM.Gameplay && StoneColor < blurInstances.Length){
 			Iblur = blurInstances[(int)StoneColor];
 			Iblur.SetActive(true);
 			Iblur.transform.position = gameObject.transform.position;
@@ -120,9 +121,9 @@ public class stones : MonoBehaviour {
 		Renderer.sortingOrder = 3;
 		gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(0,-0.061f);
 		
-		// These reset the stone's state each time it is enabled, so this order matters.
+		// These reset the stone's state each time it is enabled; a block stays unselectable.
 		falling = true;
-		selectable = true;
+		selectable = gameObject.tag != "block";
 		selected = false;
 		bonusEnabled = true;
 		Active = true;
@@ -130,7 +131,9 @@ public class stones : MonoBehaviour {
 	}
 
 	void Start () {
-		selectionParticle = Instantiate(selParticles[0]);
+		// A bonus stone has had its particle made in OnEnable.
+		if(!selectionParticle)
+			selectionParticle = Instantiate(selParticles[0]);
 	}
 
 	void Update () {

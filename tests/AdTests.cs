@@ -5,6 +5,7 @@ using Xunit;
 public class AdTests : Play
 {
 	static readonly FieldInfo counter = typeof(ADManager).GetField("Counter", BindingFlags.NonPublic | BindingFlags.Static);
+	static readonly FieldInfo answered = typeof(ADManager).GetField("answerReceived", BindingFlags.NonPublic | BindingFlags.Instance);
 
 	/// <summary>Main with the kept ADManager online after four games, not unlocked, the AdMob ads loaded, the turn at AdMob.</summary>
 	ADManager Online()
@@ -35,6 +36,18 @@ public class AdTests : Play
 		Find<ADManager>().IsConnected = true;
 		string seen = Exit();
 		Assert.Matches("log (AdMob|Chartboost) interstitial shown .*\n(.*\n)*scene Results", seen);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void ConnectionCheckOnItsOwn()
+	{
+		Start();
+		ADManager ads = Find<ADManager>();
+		ads.CheckForAds();
+		for (int i = 0; i < 100 && !(bool)answered.GetValue(ads); i++) { System.Threading.Thread.Sleep(20); Run("wait 0.02"); }
+		Assert.True((bool)answered.GetValue(ads));
+		Run("wait 0.02");
 		NoExceptions();
 	}
 

@@ -40,6 +40,8 @@ namespace GoogleMobileAds.Api
 			else if (AdFailedToLoad != null) AdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "no request" });
 		}
 
+		public void Destroy() { loaded = false; }
+
 		public void Show()
 		{
 			if (!loaded) return;

@@ -23,6 +23,8 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<KeyValuePair<Object, double>> doomed = new List<KeyValuePair<Object, double>>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+		static readonly HashSet<Type> scripts = new HashSet<Type>();
+		static readonly List<KeyValuePair<FieldInfo, object>> statics = new List<KeyValuePair<FieldInfo, object>>();
 		static readonly Dictionary<(Type, string), (MethodInfo, int)> methods = new Dictionary<(Type, string), (MethodInfo, int)>();
 		static List<GameObject> built;
 		static string nextLevel;
@@ -55,6 +57,16 @@ namespace UnityEngine
 			Physics2D.Reset();
 			Social.Active = new Local();
 			PlayerPrefs.Load();
+			// A new session starts the scripts afresh, as Unity's domain reload does on entering play mode.
+			foreach (KeyValuePair<FieldInfo, object> s in statics) s.Key.SetValue(null, s.Value);
+		}
+
+		/// <summary>The first values of a script's static fields, kept when its first instance is made.</summary>
+		internal static void KeepStatics(Type script)
+		{
+			if (!scripts.Add(script)) return;
+			foreach (FieldInfo f in script.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (!f.IsLiteral && !f.IsInitOnly) statics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
 		}
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }

@@ -154,6 +154,8 @@ namespace UnityEngine
 		// awoken: Awake ran; live: OnEnable ran and OnDisable not since; started: Start ran.
 		internal bool awoken, live, started;
 
+		protected MonoBehaviour() { Host.KeepStatics(GetType()); }
+
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return Host.StartCoroutine(this, methodName, false, null); }
 		public Coroutine StartCoroutine(string methodName, object value) { return Host.StartCoroutine(this, methodName, true, value); }
