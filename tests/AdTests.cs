@@ -16,7 +16,6 @@ public class AdTests : Play
 		ads.IsConnected = true;
 		Profile.GamesCount = 4;
 		Profile.Unlocked = Profile.AppTurboUnlock = "false";
-		counter.SetValue(null, (byte)0);
 		return ads;
 	}
 
