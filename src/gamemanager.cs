@@ -107,12 +107,12 @@ public class gamemanager : MonoBehaviour {
 	private int _crossCounter;
 
 
-	private bool _firstBombDroped;
-	private bool _firstLowGravityDroped;
-	private bool _firstSlowTimeDroped;
-	private bool _firstChainDroped;
-	private bool _firstBlockDroped;
-	private bool _firstCrossDroped;
+	private bool _firstBombDropped;
+	private bool _firstLowGravityDropped;
+	private bool _firstSlowTimeDropped;
+	private bool _firstChainDropped;
+	private bool _firstBlockDropped;
+	private bool _firstCrossDropped;
 
 	private int BlockChance = 20;
 	private int BombChance = 20;
@@ -123,11 +123,11 @@ public class gamemanager : MonoBehaviour {
 
 
 	private int BlockCooldown = 35;
-	private int BombColldown = 35;
+	private int BombCooldown = 35;
 	private int SlowTimeCooldown = 35;
 	private int LowGravityCooldown = 35;
-	private int ChainColldown = 35;
-	private int CrossColldown = 35;
+	private int ChainCooldown = 35;
+	private int CrossCooldown = 35;
 
 	private int BlockCooldownMax = 50;
 	private int BombCooldownMax = 50;
@@ -257,22 +257,22 @@ public class gamemanager : MonoBehaviour {
 
 			//Cooldown 
 			BlockCooldown = 35;
-			BombColldown = 35;
+			BombCooldown = 35;
 			SlowTimeCooldown = 35;
 			LowGravityCooldown = 35;
-			ChainColldown = 35;
-			CrossColldown = 50;
+			ChainCooldown = 35;
+			CrossCooldown = 50;
 
 
 			#endregion
 			#region first game
 			//Sets
-			_firstBlockDroped = false;
-			_firstBombDroped = false;
-			_firstLowGravityDroped = false;
-			_firstSlowTimeDroped = false;
-			_firstChainDroped = false;
-			_firstCrossDroped = false;
+			_firstBlockDropped = false;
+			_firstBombDropped = false;
+			_firstLowGravityDropped = false;
+			_firstSlowTimeDropped = false;
+			_firstChainDropped = false;
+			_firstCrossDropped = false;
 
 			#endregion
 			#region max 
@@ -437,7 +437,7 @@ public class gamemanager : MonoBehaviour {
 							}
 						}
 						
-						#region Tutorialll
+						#region Tutorial
 						
 						else {
 							if(selectedStones < 4 && Hit.collider.tag == "tutorialStone") {
@@ -776,45 +776,45 @@ public class gamemanager : MonoBehaviour {
 			
 			BombCooldownMax = 80;
 			SlowTimeCooldown = 80;
-			ChainColldown = 80;
+			ChainCooldown = 80;
 			LowGravityCooldown = 80;
 			BlockCooldown = 60;
-			CrossColldown = 80;
+			CrossCooldown = 80;
 		}
 		if(Timer.CurrentLevel == 40) {
 			
 			BombCooldownMax = 100;
 			SlowTimeCooldown = 100;
-			ChainColldown = 100;
+			ChainCooldown = 100;
 			LowGravityCooldown = 100;
 			BlockCooldown = 50;
-			CrossColldown = 100;
+			CrossCooldown = 100;
 		}
 		if(Timer.CurrentLevel == 60) {
 			
 			BombCooldownMax = 150;
 			SlowTimeCooldown = 150;
-			ChainColldown = 150;
+			ChainCooldown = 150;
 			LowGravityCooldown = 150;
 			BlockCooldown = 40;
-			CrossColldown = 150;
+			CrossCooldown = 150;
 		}
 		if(Timer.CurrentLevel == 80) {
 			
 			BombCooldownMax = 150;
 			SlowTimeCooldown = 150;
-			ChainColldown = 150;
+			ChainCooldown = 150;
 			LowGravityCooldown = 150;
-			CrossColldown = 150;
+			CrossCooldown = 150;
 			BlockCooldown = 40;
 		}
 		if(Timer.CurrentLevel == 90) {
 			
 			BombCooldownMax = 150;
 			SlowTimeCooldown = 150;
-			ChainColldown = 150;
+			ChainCooldown = 150;
 			LowGravityCooldown = 150;
-			CrossColldown = 150;
+			CrossCooldown = 150;
 			BlockCooldown = 40;
 		}
 		// Above level 100 the values follow the level. For example, level 110 gives a cooldown of
@@ -823,15 +823,15 @@ public class gamemanager : MonoBehaviour {
 			
 			BombCooldownMax = Timer.CurrentLevel + 10;
 			SlowTimeCooldown = Timer.CurrentLevel + 10;
-			ChainColldown = Timer.CurrentLevel + 10;
+			ChainCooldown = Timer.CurrentLevel + 10;
 			LowGravityCooldown = Timer.CurrentLevel + 10;
 			BlockCooldown = 30 - (Timer.CurrentLevel - 100);
-			CrossColldown = Timer.CurrentLevel + 10;
+			CrossCooldown = Timer.CurrentLevel + 10;
 		}
 		
 		//checkujem bombice i dropujem ih
 
-		if(_firstBombDroped && _bombCounter > BombColldown) {
+		if(_firstBombDropped && _bombCounter > BombCooldown) {
 			if(_bombCounter > BombCooldownMax) {
 				_bombCounter = 0;
 				spawnBomb = true;
@@ -849,11 +849,11 @@ public class gamemanager : MonoBehaviour {
 				}
 			}
 		}
-		else if(!_firstBombDroped && _bombCounter > 10) {
+		else if(!_firstBombDropped && _bombCounter > 10) {
 			spawnBomb 		= true;
 			_bombCounter 	= 0;
 			_shouldSpawn 	= true;
-			_firstBombDroped = true;
+			_firstBombDropped = true;
 		}
 
 
@@ -861,7 +861,7 @@ public class gamemanager : MonoBehaviour {
 		//checkujem slowmoove i dropujem ih
 		if(!_shouldSpawn) {
 
-			if(_firstSlowTimeDroped && _slowTimeCounter > SlowTimeCooldown) {
+			if(_firstSlowTimeDropped && _slowTimeCounter > SlowTimeCooldown) {
 				if(_slowTimeCounter > SlowTimeCooldownMax) {
 					_slowTimeCounter = 0;
 					_shouldSpawn = true;
@@ -877,11 +877,11 @@ public class gamemanager : MonoBehaviour {
 					}
 				}
 			}
-			else if(!_firstSlowTimeDroped && _slowTimeCounter > 20) {
+			else if(!_firstSlowTimeDropped && _slowTimeCounter > 20) {
 				
 				_slowTimeCounter 			= 0;
 				_shouldSpawn 				= true;
-				_firstSlowTimeDroped 		= true;
+				_firstSlowTimeDropped 		= true;
 			}
 		}
 
@@ -890,7 +890,7 @@ public class gamemanager : MonoBehaviour {
 		//low gravity i dropujem ih
 		if(!_shouldSpawn) {
 
-			if(_firstLowGravityDroped && _lowGravityCounter > LowGravityCooldown) {
+			if(_firstLowGravityDropped && _lowGravityCounter > LowGravityCooldown) {
 				if(_lowGravityCounter > LowGravityCooldownMax) {
 					_lowGravityCounter 	= 0;
 					spawnGravity 		= true;
@@ -908,12 +908,12 @@ public class gamemanager : MonoBehaviour {
 					}
 				}
 			}
-			else if(!_firstLowGravityDroped && _lowGravityCounter > 30) {
+			else if(!_firstLowGravityDropped && _lowGravityCounter > 30) {
 				
 				spawnGravity 			= true;
 				_lowGravityCounter 		= 0;
 				_shouldSpawn 			= true;
-				_firstLowGravityDroped 	= true;
+				_firstLowGravityDropped 	= true;
 			}
 		}
 
@@ -922,7 +922,7 @@ public class gamemanager : MonoBehaviour {
 		//chain (shock) i dropujem ih
 		if(!_shouldSpawn) {
 
-			if(_firstChainDroped && _chainCounter > ChainColldown) {
+			if(_firstChainDropped && _chainCounter > ChainCooldown) {
 				if(_chainCounter > ChainCooldownMax) {
 					_chainCounter 	= 0;
 					spawnShock 		= true;
@@ -939,12 +939,12 @@ public class gamemanager : MonoBehaviour {
 					}
 				}
 			}
-			else if(!_firstChainDroped && _chainCounter > 40) {
+			else if(!_firstChainDropped && _chainCounter > 40) {
 				
 				spawnShock 			= true;
 				_chainCounter 		= 0;
 				_shouldSpawn 		= true;
-				_firstChainDroped 	= true;
+				_firstChainDropped 	= true;
 			}
 		}
 	}
@@ -997,18 +997,18 @@ public class gamemanager : MonoBehaviour {
 		}
 	}
 	
-	#endregion Spawningi
+	#endregion Spawnings
 	
-	#region tonees deselect
+	#region stone deselect
 	
 	//deselectujem stone-kove
 	public 	void DeselectStones() {
 		
 		for(byte i = 0; i < stonesSelected.Count; i++) {
-			GameObject Sone = stonesSelected[i];
+			GameObject _stone = stonesSelected[i];
 			
-			if(Sone) {
-				stoneClass = Sone.GetComponent<stones>();
+			if(_stone) {
+				stoneClass = _stone.GetComponent<stones>();
 				if(stoneClass.Selected) {
 					stoneClass.Deselect();
 				}

@@ -122,8 +122,8 @@ public class shockEffect : MonoBehaviour {
 							Heading = s1 - s2;
 							
 							//find difference
-							float xova = Mathf.Abs(s1.x-s2.x);
-							float yova = Mathf.Abs(s1.y-s2.y);
+							float xDifference = Mathf.Abs(s1.x-s2.x);
+							float yDifference = Mathf.Abs(s1.y-s2.y);
 							
 							//instantiate effect
 							flashParticleSpawn = GameObject.Instantiate (flashParticle);
@@ -132,7 +132,7 @@ public class shockEffect : MonoBehaviour {
 							flashParticleSpawn.GetComponent<ParticleSystemRenderer>().lengthScale = Distance/5f;
 							
 							//calculate direction
-							Direction = Mathf.Rad2Deg * Mathf.Atan2 (yova,xova);
+							Direction = Mathf.Rad2Deg * Mathf.Atan2 (yDifference,xDifference);
 							
 							//rotate the effect
 							if(s1.x > s2.x){

@@ -20,7 +20,7 @@ public class stones : MonoBehaviour {
 
 	public float bombRadius;
 
-	private GameObject Iblur;
+	private GameObject activeBlur;
 	private Sprite orgSprite;
 	private SpriteRenderer Renderer;
 	private byte stoneColor;
@@ -83,7 +83,7 @@ public class stones : MonoBehaviour {
 		
 		// Start creates selectionParticle, so on the first enable it does not exist yet.
 		if(GM.Tutorial && selectionParticle){
-			selectionParticle.GetComponent<Renderer>().sortingOrder = 12;	//order Texboxx and stone
+			selectionParticle.GetComponent<Renderer>().sortingOrder = 12;	//order textbox and stone
 		}
 		
 		orgSprite = Renderer.sprite;
@@ -112,9 +112,9 @@ public class stones : MonoBehaviour {
 
 		// Blocks (colour 7) have no blur among the seven.
 		if(GM.Gameplay && StoneColor < blurInstances.Length){
-			Iblur = blurInstances[(int)StoneColor];
-			Iblur.SetActive(true);
-			Iblur.transform.position = gameObject.transform.position;
+			activeBlur = blurInstances[(int)StoneColor];
+			activeBlur.SetActive(true);
+			activeBlur.transform.position = gameObject.transform.position;
 			gameObject.transform.Rotate(0f,0f,Random.Range(0f,359f));
 		}
 		
@@ -138,8 +138,8 @@ public class stones : MonoBehaviour {
 
 	void Update () {
 		vel = currentRigidbody.velocity.y;
-		if(Iblur && Iblur.activeInHierarchy)
-			Iblur.transform.position = gameObject.transform.position;
+		if(activeBlur && activeBlur.activeInHierarchy)
+			activeBlur.transform.position = gameObject.transform.position;
 		
 		// Caps the falling speed at 6 units per second.
 		if (currentRigidbody.velocity.y < -6f) {
@@ -149,8 +149,8 @@ public class stones : MonoBehaviour {
 		// A stone counts as landed once its vertical speed is within 0.01 and it is not frozen.
 		if(falling && vel < 0.01f && vel > -0.01f && !currentRigidbody.isKinematic){
 			falling = false;
-			if(Iblur)
-				Iblur.SetActive(false);
+			if(activeBlur)
+				activeBlur.SetActive(false);
 		}
 		
 		if(selectionParticle){
@@ -162,7 +162,7 @@ public class stones : MonoBehaviour {
 	public void Select(){
 		if(selectable){
 			if(GM.Tutorial){
-				selectionParticle.GetComponent<Renderer>().sortingOrder = 12;	//order Texboxx and stone
+				selectionParticle.GetComponent<Renderer>().sortingOrder = 12;	//order textbox and stone
 			}
 			if(selectionParticle)
 				selectionParticle.Play();
@@ -186,8 +186,8 @@ public class stones : MonoBehaviour {
 	/// again.
 	/// </summary>
 	public void DestroySelf(){
-		if(Iblur)
-			Iblur.SetActive(false);
+		if(activeBlur)
+			activeBlur.SetActive(false);
 		PM.spawnExplosion(stoneColor, gameObject);
 		PM.spawnPoints(gameObject);
 		gameObject.SetActive(false);
@@ -218,8 +218,8 @@ public class stones : MonoBehaviour {
 	/// Unlike DestroySelf, this spawns no explosion and fires no bonus.
 	/// </summary>
 	public void DestroySelfBomb(){
-		if(Iblur)
-			Iblur.SetActive(false);
+		if(activeBlur)
+			activeBlur.SetActive(false);
 		PM.spawnPoints(gameObject);
 		if(selectionParticle){
 			selectionParticle.Clear ();
