@@ -64,7 +64,7 @@ public class audiomanager : MonoBehaviour {
 
 	void Awake(){
 		audioQueue = new List<AudioClip>();
-		Profile = FindObjectOfType (typeof(profiler)) as profiler;
+		Profile = FindObjectOfType<profiler>();
 		// Needs at least two AudioSource components on this object: index 0 for effects, index 1
 		// for voice.
 		AS = GetComponents<AudioSource> () [0];
@@ -83,7 +83,7 @@ public class audiomanager : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		GM = FindObjectOfType(typeof(gamemanager)) as gamemanager;
+		GM = FindObjectOfType<gamemanager>();
 		if (Application.loadedLevelName == "Results" && NHS) {
 			PlaySound ("newhighscore");
 		}

@@ -362,7 +362,7 @@ public class gamemanager : MonoBehaviour {
 		FlashDim.GetComponent<dim>().FadeIn(.5f);
 		
 		//spawnam text menu
-		TutorialTextSpawn = (GameObject)Instantiate(TutorialText);
+		TutorialTextSpawn = Instantiate(TutorialText);
 		TutorialTextSpawn.transform.position = new Vector2 (0, 0);
 		TutorialTextSpawn.GetComponent<Renderer>().sortingOrder = 11;
 		
@@ -495,7 +495,7 @@ public class gamemanager : MonoBehaviour {
 		
 		
 		//spawnam indicator (doljnje 3 (tri) vertikalne elipse:)
-		indicators.Add((GameObject)Instantiate(Indicator, new Vector3(-1.736F + (selectedStones - 1) * 1.16F, -9.735F, 0), Quaternion.identity));
+		indicators.Add(Instantiate(Indicator, new Vector3(-1.736F + (selectedStones - 1) * 1.16F, -9.735F, 0), Quaternion.identity));
 		indicators[indicators.Count - 1].GetComponent<indicator>().SetSprite(selectedColor);
 	}
 	
@@ -590,8 +590,7 @@ public class gamemanager : MonoBehaviour {
 		
 		
 		for (byte i=0; i < indicators.Count; i++) {	
-			GameObject _indicator = indicators[i];
-			Destroy(_indicator);
+			Destroy(indicators[i]);
 		}
 		
 		selectedStones = 0;
@@ -1016,9 +1015,7 @@ public class gamemanager : MonoBehaviour {
 		}
 		
 		for(byte i = 0; i < indicators.Count; i++) {
-			GameObject _indicator = indicators[i];
-			
-			Destroy(_indicator);
+			Destroy(indicators[i]);
 		}
 		
 		CrossBtn.Deselect();
@@ -1062,13 +1059,11 @@ public class gamemanager : MonoBehaviour {
 		
 		//deletujem indikatore
 		for (byte i=0; i < indicators.Count; i++) {	
-			GameObject _indicator = indicators[i];
-			Destroy(_indicator);
+			Destroy(indicators[i]);
 		}
 		
 		//popravljam pitch masicu
-		AudioSource source = Profile.GetComponent<AudioSource>();
-		source.pitch = 1f;
+		Profile.GetComponent<AudioSource>().pitch = 1f;
 		
 		//utisavam mujic
 		StartCoroutine ("volumeMusicDown");
@@ -1377,8 +1372,7 @@ public class gamemanager : MonoBehaviour {
 
 		for(int i =_stones.Length-1; i >= 0; i--) {
 
-			stones _stoneClass = _stones[i].GetComponent<stones>();
-			_stoneClass.DestroySelf();
+			_stones[i].GetComponent<stones>().DestroySelf();
 
 			yield return new WaitForSeconds(.013F);
 		}

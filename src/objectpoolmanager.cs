@@ -41,7 +41,7 @@ public class objectpoolmanager : MonoBehaviour {
 		if(!stone) {
 			// A copy of an inactive prefab stays inactive, so its colour is set before Awake and OnEnable.
 			prefab.SetActive(false);
-			stone = (GameObject)Instantiate(prefab);
+			stone = Instantiate(prefab);
 			prefab.SetActive(true);
 			pool.Add(stone);
 		}

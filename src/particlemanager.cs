@@ -34,7 +34,7 @@ public class particlemanager : MonoBehaviour {
 
 	GameObject Spawn (GameObject prefab, Vector3 position) {
 		effects.RemoveAll(effect => !effect);
-		GameObject spawned = (GameObject)Instantiate(prefab, position, Quaternion.identity);
+		GameObject spawned = Instantiate(prefab, position, Quaternion.identity);
 		effects.Add(spawned);
 		Destroy(spawned, 1f);
 		return spawned;

@@ -112,7 +112,7 @@ public class stones : MonoBehaviour {
 
 		// Blocks (colour 7) have no blur among the seven.
 		if(GM.Gameplay && StoneColor < blurInstances.Length){
-			activeBlur = blurInstances[(int)StoneColor];
+			activeBlur = blurInstances[StoneColor];
 			activeBlur.SetActive(true);
 			activeBlur.transform.position = gameObject.transform.position;
 			gameObject.transform.Rotate(0f,0f,Random.Range(0f,359f));

@@ -22,9 +22,7 @@ namespace UnityEngine
 		public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static Object Instantiate(Object original) { return Host.Clone(original, null, null); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Host.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Host.Clone(original, position, rotation); }
 		public static void Destroy(Object obj, float t = 0f) { Host.Destroy(obj, t); }
 
